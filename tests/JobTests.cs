@@ -20,10 +20,16 @@ public class JobTests
 
     public JobTests()
     {
-        World.Reset();
-        player = World.Player.Character;
-        player.Position = new Vector3(-1615, 800, 29);
+        player = NewWorld();
         script = new CarDealerShip();
+    }
+
+    /// <summary>A fresh world with the player on foot beside the showroom, as the host starts it.</summary>
+    static Ped NewWorld()
+    {
+        World.Reset();
+        World.Player.Character.Position = new Vector3(-1615, 800, 29);
+        return World.Player.Character;
     }
 
     static Vehicle[] Lot()
@@ -62,8 +68,7 @@ public class JobTests
     [Fact]
     public void LoadClearsTheAreaAddsTheBlipAndStocksTheLot()
     {
-        World.Reset();
-        player.Position = new Vector3(-1615, 800, 29);
+        Ped me = NewWorld();
         Vehicle parked = World.CreateVehicle("admiral", Showroom);
         Ped walker = World.CreatePed("pedestrian", Showroom);
         var loaded = new CarDealerShip();
@@ -75,7 +80,7 @@ public class JobTests
         Assert.Equal(10, loaded.Interval);
         Assert.False(parked.Exists);
         Assert.False(walker.Exists);
-        Assert.True(World.Player.Character.Exists);
+        Assert.True(me.Exists);
         Assert.Empty(World.GetVehicles(new Vector3(-9008.6912f, 9030, 29.5566f), 20));
         string rows = string.Join(" ", Lot().GroupBy(v => v.Model).Select(g => g.Key + ":" + g.Count() + "@"
             + string.Join("/", g.Select(v => v.Heading).Distinct().OrderBy(h => h))));
