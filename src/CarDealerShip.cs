@@ -14,6 +14,7 @@ public class CarDealerShip : GTA.Script
     List<Vehicle> supergtlist = new List<GTA.Vehicle>();
     List<Vehicle> turismolist = new List<GTA.Vehicle>();
     List<Vehicle> coquettelist = new List<GTA.Vehicle>();
+    List<Vehicle> boughtlist = new List<GTA.Vehicle>();
     List<Ped> guardlist = new List<GTA.Ped>();
     List<GTA.Blip> bliplist = new List<GTA.Blip>();
     static Random r = new Random();
@@ -114,9 +115,9 @@ public class CarDealerShip : GTA.Script
 
                             foreach (Vehicle v in cars)
                             {
-                                // The car the player is sitting in is kept, so a bought or stolen
-                                // car driven within 30 of the lot survives the clear.
-                                if (v != Player.Character.CurrentVehicle)
+                                // The car the player is sitting in and every bought car are kept,
+                                // so a bought car parked within 30 of the lot survives the clear.
+                                if (v != Player.Character.CurrentVehicle && !boughtlist.Contains(v))
                                 {
                                     v.NoLongerNeeded();
                                     v.Delete();
@@ -188,6 +189,7 @@ public class CarDealerShip : GTA.Script
                                     bansheelist[i].EngineRunning = true;
                                     bansheelist[i].NoLongerNeeded();
                                     nmcar.NoLongerNeeded();
+                                    boughtlist.Add(bansheelist[i]);
                                     RemoveCarFromList(ref bansheelist, i);
                                 }
                                 else
@@ -268,6 +270,7 @@ public class CarDealerShip : GTA.Script
                                     this.Player.CanControlCharacter = true;
                                     Player.Money = Player.Money - 60000;
                                     cometlist[i].EngineRunning = true;
+                                    boughtlist.Add(cometlist[i]);
                                     RemoveCarFromListcom(ref cometlist, i);
                                 }
                                 else
@@ -334,6 +337,7 @@ public class CarDealerShip : GTA.Script
                                     this.Player.CanControlCharacter = true;
                                     Player.Money = Player.Money - 100000;
                                     infernuslist[i].EngineRunning = true;
+                                    boughtlist.Add(infernuslist[i]);
                                     RemoveCarFromListinf(ref infernuslist, i);
                                     // This reads the player's vehicle after the Infernus has left
                                     // the list. It is the same car, so the release still applies
@@ -420,6 +424,7 @@ public class CarDealerShip : GTA.Script
                                     Vehicle nmcar = Player.Character.CurrentVehicle;
                                     supergtlist[i].EngineRunning = true;
                                     nmcar.NoLongerNeeded();
+                                    boughtlist.Add(supergtlist[i]);
                                     RemoveCarFromListgt(ref supergtlist, i);
                                 }
                                 else
@@ -494,6 +499,7 @@ public class CarDealerShip : GTA.Script
                                     Vehicle nmcar = Player.Character.CurrentVehicle;
                                     turismolist[i].EngineRunning = true;
                                     nmcar.NoLongerNeeded();
+                                    boughtlist.Add(turismolist[i]);
                                     RemoveCarFromListtur(ref turismolist, i);
                                 }
                                 else
@@ -565,6 +571,7 @@ public class CarDealerShip : GTA.Script
                                     Vehicle nmcar = Player.Character.CurrentVehicle;
                                     coquettelist[i].EngineRunning = true;
                                     nmcar.NoLongerNeeded();
+                                    boughtlist.Add(coquettelist[i]);
                                     RemoveCarFromListcoq(ref coquettelist, i);
                                 }
                                 else

@@ -109,6 +109,15 @@ public class JobTests
         Assert.Equal(43, Lot().Length);
         Tick();
         Assert.Equal(43, Lot().Length);
+
+        // A car the player bought and left parked on the lot outlasts the next clear.
+        Vehicle bought = SitIn("comet");
+        World.Player.Money = 60000;
+        Tick(Keys.E);
+        player.Task.LeaveVehicle();
+        player.Position = new Vector3(-1622, 513, 29);
+        Tick();
+        Assert.Equal(new[] { bought }, Lot());
     }
 
     [Theory]
