@@ -18,7 +18,7 @@ public class CarDealerShip : GTA.Script
     List<Ped> guardlist = new List<GTA.Ped>();
     List<GTA.Blip> bliplist = new List<GTA.Blip>();
     static Random r = new Random();
-    Boolean stat = true;
+    Boolean stocked = true;
     public CarDealerShip()
     {  
         // Remove All Cars
@@ -61,8 +61,8 @@ public class CarDealerShip : GTA.Script
             }
         }
 
-        // This runs inside the constructor, so the first stocking happens at load time with stat
-        // already true.
+        // This runs inside the constructor, so the first stocking happens at load time with
+        // stocked already true.
         spawnalldacars();
 
         // Both tick handlers run every 10 ms.
@@ -95,9 +95,8 @@ public class CarDealerShip : GTA.Script
                 float Dis = Player.Character.Position.DistanceTo(this.bliplist[i].Position);
                 if (Dis >= 300)
                 {
-                    // stat is true while the lot is stocked. It makes the clearing run once per
-                    // trip away rather than on every tick.
-                    if (stat)
+                    // stocked makes the clearing run once per trip away rather than on every tick.
+                    if (stocked)
                     {
                         Ped[] nmsp = World.GetPeds(new Vector3(-1622.00f, 813.00f, 29), 40.0f);
 
@@ -126,17 +125,17 @@ public class CarDealerShip : GTA.Script
                         }
                         // Marks the lot as cleared so the else branch below may restock it once
                         // the player comes back within 200.
-                        stat = false;
+                        stocked = false;
                     }
                 }
                 else
                 {
-                    // Restocks only after a clear (stat false), so cars are never spawned twice
+                    // Restocks only after a clear (stocked false), so cars are never spawned twice
                     // over an existing lot.
-                    if (Player.Character.Position.DistanceTo(this.bliplist[i].Position) < 200f && stat == false)
+                    if (Player.Character.Position.DistanceTo(this.bliplist[i].Position) < 200f && stocked == false)
                     {
                         spawnalldacars();
-                        stat = true;
+                        stocked = true;
                     }
                 }
             }
