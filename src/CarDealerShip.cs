@@ -37,9 +37,9 @@ public class CarDealerShip : GTA.Script
 
         // Peds within 40 of the showroom are deleted so that none stand on the spawn spots. The
         // player is kept.
-        GTA.Ped[] nmsp = World.GetPeds(new Vector3(-1622.00f, 813.00f, 29), 40.0f);
+        GTA.Ped[] peds = World.GetPeds(new Vector3(-1622.00f, 813.00f, 29), 40.0f);
         
-        foreach(Ped p in nmsp)
+        foreach(Ped p in peds)
         {
             if (p != Player.Character)
             {
@@ -89,18 +89,17 @@ public class CarDealerShip : GTA.Script
         {
             if (Exists(bliplist[i]))
             {
-                // Distance to the showroom blip. Clearing happens at 300 or more and restocking
-                // only under 200, so between 200 and 300 nothing changes and the lot cannot
+                // Clearing happens at 300 or more from the showroom blip and restocking only
+                // under 200, so between 200 and 300 nothing changes and the lot cannot
                 // flicker between the two states.
-                float Dis = Player.Character.Position.DistanceTo(this.bliplist[i].Position);
-                if (Dis >= 300)
+                if (Player.Character.Position.DistanceTo(this.bliplist[i].Position) >= 300)
                 {
                     // stocked makes the clearing run once per trip away rather than on every tick.
                     if (stocked)
                     {
-                        Ped[] nmsp = World.GetPeds(new Vector3(-1622.00f, 813.00f, 29), 40.0f);
+                        Ped[] peds = World.GetPeds(new Vector3(-1622.00f, 813.00f, 29), 40.0f);
 
-                        foreach (Ped p in nmsp)
+                        foreach (Ped p in peds)
                         {
                             if (p != Player.Character)
                             {
@@ -749,9 +748,9 @@ public class CarDealerShip : GTA.Script
         {
 
             // Every ped within 40 of the showroom except the player is deleted, not just released.
-            GTA.Ped[] nmsp = World.GetPeds(new Vector3(-1622.00f, 813.00f, 29), 40.0f);
+            GTA.Ped[] peds = World.GetPeds(new Vector3(-1622.00f, 813.00f, 29), 40.0f);
 
-            foreach (Ped p in nmsp)
+            foreach (Ped p in peds)
             {
                 if (p != Player.Character)
                 {
