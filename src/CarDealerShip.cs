@@ -181,12 +181,11 @@ public class CarDealerShip : GTA.Script
                                     Game.DisplayText("");
                                     this.Player.CanControlCharacter = true;
                                     Player.Money = Player.Money - 80000;
-                                    // The player's current vehicle is this same Banshee, so it is
-                                    // released here a second time before it leaves the list.
-                                    Vehicle nmcar = Player.Character.CurrentVehicle;
                                     bansheelist[i].EngineRunning = true;
                                     bansheelist[i].NoLongerNeeded();
-                                    nmcar.NoLongerNeeded();
+                                    // The player's current vehicle is this same Banshee, so it is
+                                    // released here a second time before it leaves the list.
+                                    Player.Character.CurrentVehicle.NoLongerNeeded();
                                     boughtlist.Add(bansheelist[i]);
                                     RemoveCarFromList(ref bansheelist, i);
                                 }
@@ -340,8 +339,7 @@ public class CarDealerShip : GTA.Script
                                     // This reads the player's vehicle after the Infernus has left
                                     // the list. It is the same car, so the release still applies
                                     // to it.
-                                    Vehicle nmcar = Player.Character.CurrentVehicle;
-                                    nmcar.NoLongerNeeded();
+                                    Player.Character.CurrentVehicle.NoLongerNeeded();
                                 }
                                 else
                                 {
@@ -363,8 +361,7 @@ public class CarDealerShip : GTA.Script
                                 this.Player.CanControlCharacter = true;
                                 infernuslist[i].EngineRunning = true;
                                 RemoveCarFromListinf(ref infernuslist, i);
-                                Vehicle nmcar = Player.Character.CurrentVehicle;
-                                nmcar.NoLongerNeeded();
+                                Player.Character.CurrentVehicle.NoLongerNeeded();
                                 this.Wait(3000);
                                 this.Player.WantedLevel = 2;
                                 
@@ -375,9 +372,8 @@ public class CarDealerShip : GTA.Script
                         {
                             this.Player.CanControlCharacter = true;
                             GTA.Game.DisplayText("");
-                            Vehicle nmcar = Player.Character.CurrentVehicle;
                             infernuslist[i].EngineRunning = true;
-                            nmcar.NoLongerNeeded();
+                            Player.Character.CurrentVehicle.NoLongerNeeded();
                             infernuslist[i].NoLongerNeeded();
                             RemoveCarFromListinf(ref infernuslist, i);
                             // Holds the script for 3 seconds before the wanted level is restored.
@@ -419,9 +415,8 @@ public class CarDealerShip : GTA.Script
                                     Game.DisplayText("");
                                     this.Player.CanControlCharacter = true;
                                     Player.Money = Player.Money - 110000;
-                                    Vehicle nmcar = Player.Character.CurrentVehicle;
                                     supergtlist[i].EngineRunning = true;
-                                    nmcar.NoLongerNeeded();
+                                    Player.Character.CurrentVehicle.NoLongerNeeded();
                                     boughtlist.Add(supergtlist[i]);
                                     RemoveCarFromListgt(ref supergtlist, i);
                                 }
@@ -494,9 +489,8 @@ public class CarDealerShip : GTA.Script
                                     Game.DisplayText("");
                                     this.Player.CanControlCharacter = true;
                                     Player.Money = Player.Money - 110000;
-                                    Vehicle nmcar = Player.Character.CurrentVehicle;
                                     turismolist[i].EngineRunning = true;
-                                    nmcar.NoLongerNeeded();
+                                    Player.Character.CurrentVehicle.NoLongerNeeded();
                                     boughtlist.Add(turismolist[i]);
                                     RemoveCarFromListtur(ref turismolist, i);
                                 }
@@ -566,9 +560,8 @@ public class CarDealerShip : GTA.Script
                                     Game.DisplayText("");
                                     this.Player.CanControlCharacter = true;
                                     Player.Money = Player.Money - 41000;
-                                    Vehicle nmcar = Player.Character.CurrentVehicle;
                                     coquettelist[i].EngineRunning = true;
-                                    nmcar.NoLongerNeeded();
+                                    Player.Character.CurrentVehicle.NoLongerNeeded();
                                     boughtlist.Add(coquettelist[i]);
                                     RemoveCarFromListcoq(ref coquettelist, i);
                                 }
