@@ -775,16 +775,16 @@ public class CarDealerShip : GTA.Script
                     Wait(1);
                     // GetGroundPosition puts the car on the ground at the given x and y, so the z
                     // values in the arrays only act as a starting height.
-                    Vehicle nmcar = World.CreateVehicle("banshee", GTA.World.GetGroundPosition(position[i]));
-                    while (!Exists(nmcar))
+                    Vehicle car = World.CreateVehicle("banshee", GTA.World.GetGroundPosition(position[i]));
+                    while (!Exists(car))
                     {
                         Wait(1);
-                        nmcar = World.CreateVehicle("banshee", GTA.World.GetGroundPosition(position[i]));
+                        car = World.CreateVehicle("banshee", GTA.World.GetGroundPosition(position[i]));
                     }
                     // The heading makes each row face the same way. Banshees at x -1610.184 face
                     // 90, and the row at x -1619.75 faces 270.
-                    nmcar.Heading = 90.0f;
-                    bansheelist.Add(nmcar);
+                    car.Heading = 90.0f;
+                    bansheelist.Add(car);
                 }
                 // Banshee row spaced 3.2 apart along y, from 803.8 to 819.8, with one gap at 807.0
                 // to 810.2 given out of order.
@@ -792,14 +792,14 @@ public class CarDealerShip : GTA.Script
                 for (int i = 0; (i < position1.Length); i++)
                 {
                     Wait(1);
-                    Vehicle nmcar = World.CreateVehicle("banshee", GTA.World.GetGroundPosition(position1[i]));
-                    while (!Exists(nmcar))
+                    Vehicle car = World.CreateVehicle("banshee", GTA.World.GetGroundPosition(position1[i]));
+                    while (!Exists(car))
                     {
                         Wait(1);
-                        nmcar = World.CreateVehicle("banshee", GTA.World.GetGroundPosition(position1[i]));
+                        car = World.CreateVehicle("banshee", GTA.World.GetGroundPosition(position1[i]));
                     }
-                    nmcar.Heading = 270f;
-                    bansheelist.Add(nmcar);
+                    car.Heading = 270f;
+                    bansheelist.Add(car);
                 }
 
                 // Comet row at x -1610.184, every 3 units from 807 to 828.
@@ -808,14 +808,14 @@ public class CarDealerShip : GTA.Script
                 for (int i = 0; (i < position2.Length); i++)
                 {
                     Wait(1);
-                    Vehicle nmcar = World.CreateVehicle("comet", GTA.World.GetGroundPosition(position2[i]));
-                    while (!Exists(nmcar))
+                    Vehicle car = World.CreateVehicle("comet", GTA.World.GetGroundPosition(position2[i]));
+                    while (!Exists(car))
                     {
                         Wait(1);
-                        nmcar = World.CreateVehicle("comet", GTA.World.GetGroundPosition(position2[i]));
+                        car = World.CreateVehicle("comet", GTA.World.GetGroundPosition(position2[i]));
                     }
-                    nmcar.Heading = 90.0f;
-                    cometlist.Add(nmcar);
+                    car.Heading = 90.0f;
+                    cometlist.Add(car);
                 }
 
                 // Infernus row along y 830, every 3 units in x, facing 180.
@@ -824,28 +824,28 @@ public class CarDealerShip : GTA.Script
                 for (int i = 0; (i < position3.Length); i++)
                 {
                     Wait(1);
-                    Vehicle nmcar = World.CreateVehicle("infernus", GTA.World.GetGroundPosition(position3[i]));
-                    while (!Exists(nmcar))
+                    Vehicle car = World.CreateVehicle("infernus", GTA.World.GetGroundPosition(position3[i]));
+                    while (!Exists(car))
                     {
                         Wait(1);
-                        nmcar = World.CreateVehicle("infernus", GTA.World.GetGroundPosition(position3[i]));
+                        car = World.CreateVehicle("infernus", GTA.World.GetGroundPosition(position3[i]));
                     }
-                    nmcar.Heading = 180.0f;
-                    infernuslist.Add(nmcar);
+                    car.Heading = 180.0f;
+                    infernuslist.Add(car);
                 }
 
                 Vector3[] position4 = { new Vector3(-9008.6912f, 9030.00f, 29.5566f), new Vector3(-1634.00f, 822.00f, 29.5545f)  };
                 for (int i = 0; (i < position4.Length); i++)
                 {
                     Wait(1);
-                    Vehicle nmcar = World.CreateVehicle("infernus", GTA.World.GetGroundPosition(position4[i]));
-                    while (!Exists(nmcar))
+                    Vehicle car = World.CreateVehicle("infernus", GTA.World.GetGroundPosition(position4[i]));
+                    while (!Exists(car))
                     {
                         Wait(1);
-                        nmcar = World.CreateVehicle("infernus", GTA.World.GetGroundPosition(position4[i]));
+                        car = World.CreateVehicle("infernus", GTA.World.GetGroundPosition(position4[i]));
                     }
-                    nmcar.Heading = 270.0f;
-                    infernuslist.Add(nmcar);
+                    car.Heading = 270.0f;
+                    infernuslist.Add(car);
                 }
 
                 // SuperGT row along y 794, every 3 units from x -1626 to -1611, facing 0.
@@ -854,28 +854,28 @@ public class CarDealerShip : GTA.Script
                 for (int i = 0; (i < position5.Length); i++)
                 {
                     Wait(1);
-                    Vehicle nmcar = World.CreateVehicle("supergt", GTA.World.GetGroundPosition(position5[i]));
-                    while (!Exists(nmcar))
+                    Vehicle car = World.CreateVehicle("supergt", GTA.World.GetGroundPosition(position5[i]));
+                    while (!Exists(car))
                     {
                         Wait(1);
-                        nmcar = World.CreateVehicle("supergt", GTA.World.GetGroundPosition(position5[i]));
+                        car = World.CreateVehicle("supergt", GTA.World.GetGroundPosition(position5[i]));
                     }
-                    nmcar.Heading = 0f;
-                    supergtlist.Add(nmcar);
+                    car.Heading = 0f;
+                    supergtlist.Add(car);
                 }
 
                 Vector3[] position6 = { new Vector3(-9008.6912f, 9030.00f, 29.5566f), new Vector3(-1600.00f, 793.00f, 29.5599f), new Vector3(-1600.00f, 796.00f, 29.5599f) };
                 for (int i = 0; (i < position6.Length); i++)
                 {
                     Wait(1);
-                    Vehicle nmcar = World.CreateVehicle("supergt", GTA.World.GetGroundPosition(position6[i]));
-                    while (!Exists(nmcar))
+                    Vehicle car = World.CreateVehicle("supergt", GTA.World.GetGroundPosition(position6[i]));
+                    while (!Exists(car))
                     {
                         Wait(1);
-                        nmcar = World.CreateVehicle("supergt", GTA.World.GetGroundPosition(position6[i]));
+                        car = World.CreateVehicle("supergt", GTA.World.GetGroundPosition(position6[i]));
                     }
-                    nmcar.Heading = 90.0f;
-                    supergtlist.Add(nmcar);                 
+                    car.Heading = 90.0f;
+                    supergtlist.Add(car);                 
                 }
 
                 // Turismo row. The last two cars step out to x -1638.
@@ -884,14 +884,14 @@ public class CarDealerShip : GTA.Script
                 for (int i = 0; (i < position7.Length); i++)
                 {
                     Wait(1);
-                    Vehicle nmcar = World.CreateVehicle("turismo", GTA.World.GetGroundPosition(position7[i]));
-                    while (!Exists(nmcar))
+                    Vehicle car = World.CreateVehicle("turismo", GTA.World.GetGroundPosition(position7[i]));
+                    while (!Exists(car))
                     {
                         Wait(1);
-                        nmcar = World.CreateVehicle("turismo", GTA.World.GetGroundPosition(position7[i]));
+                        car = World.CreateVehicle("turismo", GTA.World.GetGroundPosition(position7[i]));
                     }
-                    nmcar.Heading = 270.0f;
-                    turismolist.Add(nmcar);
+                    car.Heading = 270.0f;
+                    turismolist.Add(car);
                 }
 
                 // Coquette row at x -1625.25, every 3 units from 804 to 819.
@@ -900,14 +900,14 @@ public class CarDealerShip : GTA.Script
                 for (int i = 0; (i < position8.Length); i++)
                 {
                     Wait(1);
-                    Vehicle nmcar = World.CreateVehicle("Coquette", GTA.World.GetGroundPosition(position8[i]));
-                    while (!Exists(nmcar))
+                    Vehicle car = World.CreateVehicle("Coquette", GTA.World.GetGroundPosition(position8[i]));
+                    while (!Exists(car))
                     {
                         Wait(1);
-                        nmcar = World.CreateVehicle("Coquette", GTA.World.GetGroundPosition(position8[i]));
+                        car = World.CreateVehicle("Coquette", GTA.World.GetGroundPosition(position8[i]));
                     }
-                    nmcar.Heading = 90.0f;
-                    coquettelist.Add(nmcar);
+                    car.Heading = 90.0f;
+                    coquettelist.Add(car);
                 }
                 {
                 // Peds
@@ -916,14 +916,14 @@ public class CarDealerShip : GTA.Script
                 for (int i = 0; (i < position9.Length); i++)
                 {
                     Wait(1);
-                    Ped nmguard = World.CreatePed("M_M_SECURITYMAN", GTA.World.GetGroundPosition(position9[i]));
-                    while (!Exists(nmguard))
+                    Ped guard = World.CreatePed("M_M_SECURITYMAN", GTA.World.GetGroundPosition(position9[i]));
+                    while (!Exists(guard))
                     {
                         Wait(1);
-                        nmguard = World.CreatePed("M_M_SECURITYMAN", GTA.World.GetGroundPosition(position9[i]));
+                        guard = World.CreatePed("M_M_SECURITYMAN", GTA.World.GetGroundPosition(position9[i]));
                     }
-                    nmguard.Heading = 180.0f;
-                    guardlist.Add(nmguard);
+                    guard.Heading = 180.0f;
+                    guardlist.Add(guard);
                 }
 
                 // Security Guard
@@ -931,14 +931,14 @@ public class CarDealerShip : GTA.Script
                 for (int i = 0; (i < position10.Length); i++)
                 {
                     Wait(1);
-                    Ped nmguard = World.CreatePed("M_M_SECURITYMAN", GTA.World.GetGroundPosition(position10[i]));
-                    while (!Exists(nmguard))
+                    Ped guard = World.CreatePed("M_M_SECURITYMAN", GTA.World.GetGroundPosition(position10[i]));
+                    while (!Exists(guard))
                     {
                         Wait(1);
-                        nmguard = World.CreatePed("M_M_SECURITYMAN", GTA.World.GetGroundPosition(position10[i]));
+                        guard = World.CreatePed("M_M_SECURITYMAN", GTA.World.GetGroundPosition(position10[i]));
                     }
-                    nmguard.Heading = 225.0f;
-                    guardlist.Add(nmguard);
+                    guard.Heading = 225.0f;
+                    guardlist.Add(guard);
                 }
 
                 // Security Guard
@@ -946,14 +946,14 @@ public class CarDealerShip : GTA.Script
                 for (int i = 0; (i < position11.Length); i++)
                 {
                     Wait(1);
-                    Ped nmguard = World.CreatePed("M_M_SECURITYMAN", GTA.World.GetGroundPosition(position11[i]));
-                    while (!Exists(nmguard))
+                    Ped guard = World.CreatePed("M_M_SECURITYMAN", GTA.World.GetGroundPosition(position11[i]));
+                    while (!Exists(guard))
                     {
                         Wait(1);
-                        nmguard = World.CreatePed("M_M_SECURITYMAN", GTA.World.GetGroundPosition(position11[i]));
+                        guard = World.CreatePed("M_M_SECURITYMAN", GTA.World.GetGroundPosition(position11[i]));
                     }
-                    nmguard.Heading = 135.0f;
-                    guardlist.Add(nmguard);
+                    guard.Heading = 135.0f;
+                    guardlist.Add(guard);
                 }
 
                 // Security Guard
@@ -961,14 +961,14 @@ public class CarDealerShip : GTA.Script
                 for (int i = 0; (i < position12.Length); i++)
                 {
                     Wait(1);
-                    Ped nmguard = World.CreatePed("M_M_SECURITYMAN", GTA.World.GetGroundPosition(position12[i]));
-                    while (!Exists(nmguard))
+                    Ped guard = World.CreatePed("M_M_SECURITYMAN", GTA.World.GetGroundPosition(position12[i]));
+                    while (!Exists(guard))
                     {
                         Wait(1);
-                        nmguard = World.CreatePed("M_M_SECURITYMAN", GTA.World.GetGroundPosition(position12[i]));
+                        guard = World.CreatePed("M_M_SECURITYMAN", GTA.World.GetGroundPosition(position12[i]));
                     }
-                    nmguard.Heading = 0f;
-                    guardlist.Add(nmguard);
+                    guard.Heading = 0f;
+                    guardlist.Add(guard);
                 }
 
                 // Sets up every existing guard. They join the Cop group and like the player until
