@@ -1003,9 +1003,9 @@ public class CarDealerShip : GTA.Script
         }
                 // Deletes whatever was spawned at the far first point of each array, within 20 of
                 // it. The player's own vehicle is kept.
-                GTA.Vehicle[] cars1 = GTA.World.GetVehicles(new Vector3(-9008.6912f, 9030.00f, 29.5566f), 20.0f);
+                GTA.Vehicle[] farPointCars = GTA.World.GetVehicles(new Vector3(-9008.6912f, 9030.00f, 29.5566f), 20.0f);
 
-                foreach (Vehicle v in cars1)
+                foreach (Vehicle v in farPointCars)
                 {
                 if (v != Player.Character.CurrentVehicle)
                 {
