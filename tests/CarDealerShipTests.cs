@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class CarDealerShipTests
 {
     static readonly Vector3 Showroom = new Vector3(-1622, 813, 29);
     static readonly Dictionary<string, int> Prices = new Dictionary<string, int>
@@ -18,7 +18,7 @@ public class JobTests
     readonly CarDealerShip script;
     readonly Ped player;
 
-    public JobTests()
+    public CarDealerShipTests()
     {
         player = NewWorld();
         script = new CarDealerShip();
